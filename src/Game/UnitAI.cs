@@ -40,6 +40,25 @@ namespace Game {
 
         }
 
+        // Unity's trigger messages, for the player core only.
+        void OnTriggerEnter(Collider col) {
+            if (col.gameObject.layer == Constant.LAYER_P_CORE) {
+                catchPlayer(col.gameObject);
+            }
+        }
+
+        void OnTriggerStay(Collider col) {
+            if (col.gameObject.layer == Constant.LAYER_P_CORE) {
+                findPlayer(col.gameObject);
+            }
+        }
+
+        void OnTriggerExit(Collider col) {
+            if (col.gameObject.layer == Constant.LAYER_P_CORE) {
+                lossPlayer(col.gameObject);
+            }
+        }
+
         /// <summary>
         /// True only for the BOSS type.
         /// </summary>
