@@ -81,8 +81,8 @@ namespace Game {
             _childCells = new List<Cell>();
             foreach (SpringJoint joint in transform.parent.GetChildren<SpringJoint>()) {
                 Cell cell = joint.gameObject.addCmpt<Cell>();
+                // The Type setter registers the cell with addCell.
                 cell.Type = E_CellType.Player;
-                _childCells.Add(cell);
             }
 
             // At least 1, since the charge is divided by it.
