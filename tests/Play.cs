@@ -37,6 +37,13 @@ static class Play
         Host.Step();
     }
 
+    /// <summary>Puts one object onto another and steps a frame, as the physics would bring them together.</summary>
+    public static void Touch(Component mover, Component target)
+    {
+        mover.transform.position = target.transform.position;
+        Host.Step();
+    }
+
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
     {
         Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
