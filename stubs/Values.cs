@@ -91,7 +91,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, Escape, LeftShift, F3, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W }
+    public enum KeyCode { Space, Escape, LeftShift, F3, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W }
 
     public static class Input
     {
