@@ -252,23 +252,13 @@ public class LevelTests
     [Fact]
     public void TheBossIsBornWithItsEnemiesAndKeepsThemUpAwayFromThePlayer()
     {
-        Player player = null;
-        Boss boss = null;
-        Play.Scene(() =>
-        {
-            player = Level.Player(0f, 0f, 0);
-            Level.Checkpoint("BossGate", 0f, 2f, true);
-            boss = Level.Boss(0f, 10f, 1, 1);
-        });
-        Assert.Empty(SmallEnemies());
-        Host.Hold(KeyCode.UpArrow);
-        Host.Step(10);
-        Host.Hold();
+        Player player;
+        Boss boss = BossThroughItsGate(0, 1, out player);
         Assert.True(boss.gameObject.activeInHierarchy);
         Assert.Equal(3, SmallEnemies().Length);
 
-        Vector3 near = boss.transform.parent.Find("EnemyBornPoint").GetChild<Transform>().position;
-        player.transform.position = near + new Vector3(0f, 8f, 0f);
+        // On the middle spawn point.
+        player.transform.position = boss.transform.position + new Vector3(0f, 8f, 0f);
         for (int round = 0; round < 5; round++)
         {
             foreach (GameObject enemy in SmallEnemies()) Object.Destroy(enemy);
@@ -276,6 +266,25 @@ public class LevelTests
             Assert.Equal(3, SmallEnemies().Length);
             Assert.All(SmallEnemies(), e => Assert.True(Vector3.Distance(e.transform.position, player.transform.position) >= 5f));
         }
+    }
+
+    /// <summary>The player core walks into the boss gate just above it; the boss waits above that.</summary>
+    static Boss BossThroughItsGate(int playerCells, int hardCells, out Player player)
+    {
+        Player built = null;
+        Boss boss = null;
+        Play.Scene(() =>
+        {
+            built = Level.Player(0f, 0f, playerCells);
+            Level.Checkpoint("BossGate", 0f, 2f, true);
+            boss = Level.Boss(0f, 10f, 1, hardCells);
+        });
+        Assert.Empty(SmallEnemies());
+        Host.Hold(KeyCode.UpArrow);
+        Host.Step(10);
+        Host.Hold();
+        player = built;
+        return boss;
     }
 
     static GameObject[] SmallEnemies()
@@ -286,18 +295,9 @@ public class LevelTests
     [Fact]
     public void TheBossShellOpensAfterTheEasyCellsEachHitOnTheCoreBreaksOneAndTheBareCoreIsEatenToWin()
     {
-        Player player = null;
-        Boss boss = null;
-        Play.Scene(() =>
-        {
-            player = Level.Player(0f, 0f, 4);
-            Level.Checkpoint("BossGate", 0f, 2f, true);
-            boss = Level.Boss(0f, 10f, 1, 2);
-        });
+        Player player;
+        Boss boss = BossThroughItsGate(4, 2, out player);
         Cell[] mine = Cells(player);
-        Host.Hold(KeyCode.UpArrow);
-        Host.Step(10);
-        Host.Hold();
         Play.Seconds(1.1f);
         Animator anim = boss.transform.parent.GetComponent<Animator>();
         Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("boss_outAtk01") || anim.GetCurrentAnimatorStateInfo(0).IsName("boss_outAtk02"));
