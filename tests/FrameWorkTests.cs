@@ -66,6 +66,10 @@ public class FrameWorkHelperTests
         Assert.Null(mono.GetSiblingWithoutChildren<Rigidbody>());
         Assert.Equal(new[] { a.Get<Rigidbody>() }, b.transform.GetSiblingsWithoutChildren<Rigidbody>());
         Assert.Equal(2, mono.GetSiblings<SphereCollider>().Length);
+        // Neither the object's own component nor its parent's.
+        Assert.Same(b1.Get<Rigidbody>(), mono.GetSibling<Rigidbody>());
+        Assert.Equal(new[] { b1.Get<Rigidbody>() }, a.GetSiblings<Rigidbody>());
+        Assert.Null(a1.transform.GetSibling<Rigidbody>());
 
         Assert.True(root.H("a/a1"));
         Assert.False(mono.H("a2"));

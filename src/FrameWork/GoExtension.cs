@@ -73,14 +73,14 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T GetSibling<T>(this GameObject go) where T : Component { return go.transform.parent.GetComponentInChildren<T>(); }
+        public static T GetSibling<T>(this GameObject go) where T : Component { return go.transform.GetSibling<T>(); }
 
         /// <summary>
         /// 从同级对象中获取组件，可以返回所有此组件组成的数组，若自身也有此组件，并不会获取自身的此组件
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T[] GetSiblings<T>(this GameObject go) where T : Component { return go.transform.parent.GetComponentsInChildren<T>(); }
+        public static T[] GetSiblings<T>(this GameObject go) where T : Component { return go.transform.GetSiblings<T>(); }
 
         /// <summary>
         /// 判断自身是否含有这个组件

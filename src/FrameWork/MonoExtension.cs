@@ -71,14 +71,14 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T GetSibling<T>(this MonoBehaviour mono) where T : Component { return mono.transform.parent.GetComponentInChildren<T>(); }
+        public static T GetSibling<T>(this MonoBehaviour mono) where T : Component { return mono.transform.GetSibling<T>(); }
 
         /// <summary>
         /// 从同级对象中获取组件，可以返回所有此组件组成的数组，若自身也有此组件，并不会获取自身的此组件
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T[] GetSiblings<T>(this MonoBehaviour mono) where T : Component { return mono.transform.parent.GetComponentsInChildren<T>(); }
+        public static T[] GetSiblings<T>(this MonoBehaviour mono) where T : Component { return mono.transform.GetSiblings<T>(); }
 
         /// <summary>
         /// 从同级对象获取组件，并排除子对象中的组件，只获取父对象下第一个此组件

@@ -81,14 +81,14 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T GetSibling<T>(this Transform trans) where T : Component { return trans.parent.gameObject.GetComponentInChildren<T>(); }
+        public static T GetSibling<T>(this Transform trans) where T : Component { return Array.Find(trans.parent.GetComponentsInChildren<T>(), c => c.transform != trans && c.transform != trans.parent); }
 
         /// <summary>
         /// 从同级对象中获取组件，可以返回所有此组件组成的数组，若自身也有此组件，并不会获取自身的此组件
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T[] GetSiblings<T>(this Transform trans) where T : Component { return trans.parent.gameObject.GetComponentsInChildren<T>(); }
+        public static T[] GetSiblings<T>(this Transform trans) where T : Component { return Array.FindAll(trans.parent.GetComponentsInChildren<T>(), c => c.transform != trans && c.transform != trans.parent); }
 
         /// <summary>
         /// 从同级对象获取组件，并排除子对象中的组件，获取父对象下第一个此组件
