@@ -123,6 +123,8 @@ public class LevelTests
         }
 
         Play.Touch(cells[0], other);
+        Assert.Same(other, cells[0].Owner);
+        Assert.Equal(LayerMask.NameToLayer("Enemy_shell"), cells[0].gameObject.layer);
         Assert.Same(other.transform.parent, cells[0].transform.parent);
         Assert.Same(other.GetComponent<Rigidbody>(), cells[0].Joint.connectedBody);
     }

@@ -167,6 +167,7 @@ namespace Game {
                 _childCells.Add(c);
                 c.Joint.spring = 3;
                 c.setCell(transform.parent, this.Get<Rigidbody>(), false);
+                c.Type = E_CellType.Enemy;
             }
         }
 
@@ -176,6 +177,7 @@ namespace Game {
         }
 
         public override void lossPlayer(GameObject player) {
+            CancelInvoke("randomPoint");
             InvokeRepeating("randomPoint", 0, 2);
         }
 
