@@ -105,6 +105,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return now.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return before.Contains(key) && !now.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
 
         public static float GetAxis(string axisName)
         {

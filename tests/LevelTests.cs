@@ -264,7 +264,8 @@ public class LevelTests
         for (int round = 0; round < 5; round++)
         {
             foreach (GameObject enemy in SmallEnemies()) Object.Destroy(enemy);
-            Host.Step(4);
+            // One replacement every checkTime.
+            Play.Seconds(3.1f * boss.checkTime);
             Assert.Equal(3, SmallEnemies().Length);
             Assert.All(SmallEnemies(), e => Assert.True(Vector3.Distance(e.transform.position, player.transform.position) >= 5f));
         }

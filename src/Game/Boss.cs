@@ -81,7 +81,7 @@ namespace Game
 					}
 				}
 
-				if (_smallEnemies.Count < enemyNum)
+				if (_checkTime <= 0 && _smallEnemies.Count < enemyNum)
 				{
 					int index = Random.Range(0, enemyPos.Length);
 					// If the spawn point is within 5 units of the player, the next point is used

@@ -66,11 +66,13 @@ namespace Game
 					else if (coll.collider.gameObject.layer == Constant.LAYER_E_CORE ||
 					    coll.collider.gameObject.layer == Constant.LAYER_E_CELL)
 					{
-						// Free cells join an enemy only if it is registered in AllEnemies under
-						// the hit collider's instance id.
-						if (Global.AllEnemies.ContainsKey(coll.collider.gameObject.GetInstanceID()))
+						// Free cells join an enemy only if it is registered in AllEnemies; an
+						// enemy cell stands for its owner.
+						GameObject hit = coll.collider.gameObject;
+						if (hit.layer == Constant.LAYER_E_CELL && hit.Get<Cell>().Owner != null) hit = hit.Get<Cell>().Owner.gameObject;
+						if (Global.AllEnemies.ContainsKey(hit.GetInstanceID()))
 						{
-							Enemy e = Global.AllEnemies[coll.collider.gameObject.GetInstanceID()];
+							Enemy e = Global.AllEnemies[hit.GetInstanceID()];
 							e.addCell(this);
 						}
 					}

@@ -201,7 +201,7 @@ namespace Game {
 			}
 
 			// DEBUG
-			if(Input.GetKey(KeyCode.F3)) {
+			if(Input.GetKeyDown(KeyCode.F3)) {
 				// F3 restarts the scene at the boss spawn point.
 				Global.BornPos = Global.bossBornPos;
 				Global.restart();

@@ -80,6 +80,7 @@ namespace Game
             // Stopping first keeps a single listening loop. This also ends any running timing
             // window.
             StopAllCoroutines();
+            isPlaying = false;
             StartCoroutine(catchPlay());
         }
 
@@ -90,7 +91,7 @@ namespace Game
 
             
             StopAllCoroutines();
-            
+            isPlaying = false;
         }
 
         public override void findPlayer(GameObject player) {
