@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace FrameWork
 {
@@ -81,7 +82,7 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns>组件</returns>
-        public static T GetSibling<T>(this Transform trans) where T : Component { return Array.Find(trans.parent.GetComponentsInChildren<T>(), c => c.transform != trans && c.transform != trans.parent); }
+        public static T GetSibling<T>(this Transform trans) where T : Component { return trans.GetSiblings<T>().FirstOrDefault(); }
 
         /// <summary>
         /// 从同级对象中获取组件，可以返回所有此组件组成的数组，若自身也有此组件，并不会获取自身的此组件

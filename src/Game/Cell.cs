@@ -69,7 +69,8 @@ namespace Game
 						// Free cells join an enemy only if it is registered in AllEnemies; an
 						// enemy cell stands for its owner.
 						GameObject hit = coll.collider.gameObject;
-						if (hit.layer == Constant.LAYER_E_CELL && hit.Get<Cell>().Owner != null) hit = hit.Get<Cell>().Owner.gameObject;
+						Cell hitCell = hit.Get<Cell>();
+						if (hit.layer == Constant.LAYER_E_CELL && hitCell.Owner != null) hit = hitCell.Owner.gameObject;
 						if (Global.AllEnemies.ContainsKey(hit.GetInstanceID()))
 						{
 							Enemy e = Global.AllEnemies[hit.GetInstanceID()];
