@@ -124,17 +124,17 @@ namespace Game
 					float rand = Random.Range(0f, 100f);
 					if (rand > 50f)
 					{
-						_anim.Play(Constant.AMIM_B_EASY1);
+						_anim.Play(Constant.ANIM_B_EASY1);
 					}
 					else
 					{
-						_anim.Play(Constant.AMIM_B_EASY2);
+						_anim.Play(Constant.ANIM_B_EASY2);
 					}
 				}
 			}
 			else
 			{
-				_anim.Play(Constant.AMIM_B_HARD);
+				_anim.Play(Constant.ANIM_B_HARD);
 				if (_hardCells.Count <= 0)
 				{
 					_render.enabled = true;

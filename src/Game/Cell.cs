@@ -36,11 +36,11 @@ namespace Game
 		{
 			if (Global.notStart) return;
 			// Danger walls destroy only scene and free cells; other cell types just stop here.
-			if (coll.collider.gameObject.tag == "Wall_Danger")
+			if (coll.collider.gameObject.tag == Constant.TAG_DANGER)
 			{
 				if (Type == E_CellType.Scene || Type == E_CellType.Free)
 				{
-					if (Type == E_CellType.Scene) Global.createEffect("destroy", null, transform.position, 2f);
+					if (Type == E_CellType.Scene) Global.createEffect(Constant.EFF_P_DESTROY, null, transform.position, 2f);
 					Destroy(gameObject);
 				}
 				return;
@@ -92,7 +92,7 @@ namespace Game
 						{
 							Global.Boss.removeCell(c);
 						}
-						Global.createEffect("destroy", null, transform.position, 2f);
+						Global.createEffect(Constant.EFF_P_DESTROY, null, transform.position, 2f);
 						
 					}
 					if (coll.collider.gameObject.layer == Constant.LAYER_B_CORE && _attackCDTime < 0)//boss
@@ -110,7 +110,7 @@ namespace Game
 						Owner.removeCell(this);
 						Cell c = coll.collider.gameObject.Get<Cell>();
 						Global.Player.removeCell(c);
-						Global.createEffect("destroy", null, c.transform.position, 2f);
+						Global.createEffect(Constant.EFF_P_DESTROY, null, c.transform.position, 2f);
 					}
 					else if (coll.collider.gameObject.layer == Constant.LAYER_P_WAVE)
 					{

@@ -31,9 +31,9 @@ namespace Game
 		public const string EFF_P_EAT = "cure";
 		public const string EFF_P_BIG_READY = "fullPower";
 
-		public const string AMIM_B_EASY1 = "boss_outAtk01";
-		public const string AMIM_B_EASY2 = "boss_outAtk02";
-		public const string AMIM_B_HARD = "boss_inAtk02";
+		public const string ANIM_B_EASY1 = "boss_outAtk01";
+		public const string ANIM_B_EASY2 = "boss_outAtk02";
+		public const string ANIM_B_HARD = "boss_inAtk02";
 
 		/// <summary>
 		/// Scene name used when reloading.
@@ -46,16 +46,16 @@ namespace Game
 		/// Static fields, so layer ids are resolved once when the class is first used; NameToLayer
 		/// gives -1 for an undefined name.
 		/// </summary>
-		public static int LAYER_P_CORE = LayerMask.NameToLayer("Player_Core");
-		public static int LAYER_P_CELL = LayerMask.NameToLayer("Player_shell");
-		public static int LAYER_P_WAVE = LayerMask.NameToLayer("Player_Wave");
-		public static int LAYER_P_CATCH = LayerMask.NameToLayer("Catch");
+		public static int LAYER_P_CORE = LayerMask.NameToLayer(PLAYER_CORE);
+		public static int LAYER_P_CELL = LayerMask.NameToLayer(PLAYER_CELL);
+		public static int LAYER_P_WAVE = LayerMask.NameToLayer(PLAYER_WAVE);
+		public static int LAYER_P_CATCH = LayerMask.NameToLayer(PLAYER_CATCH);
 
-		public static int LAYER_E_CORE = LayerMask.NameToLayer("Enemy_Core");
-		public static int LAYER_E_CELL = LayerMask.NameToLayer("Enemy_shell");
-		public static int LAYER_F_CELL = LayerMask.NameToLayer("shell");
+		public static int LAYER_E_CORE = LayerMask.NameToLayer(ENEMY_CORE);
+		public static int LAYER_E_CELL = LayerMask.NameToLayer(ENEMY_CELL);
+		public static int LAYER_F_CELL = LayerMask.NameToLayer(FREE_CELL);
 
-		public static int LAYER_B_CORE = LayerMask.NameToLayer("Boss_inner");
+		public static int LAYER_B_CORE = LayerMask.NameToLayer(BOSS_CORE);
 
 
 	}

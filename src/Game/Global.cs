@@ -24,8 +24,8 @@ namespace Game {
         /// 重置位置，不可显示状态
         /// </summary>
         public static void resetPos() {
-            // A y of 100000 or more means no spawn point yet; initPlayer checks for it.
-            BornPos = new Vector3(0, 100000, 0);
+            // A y of DEFAULT_Y or more means no spawn point yet; initPlayer checks for it.
+            BornPos = new Vector3(0, Constant.DEFAULT_Y, 0);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Game {
         public static void restart() {
             init();
             // The scene loads asynchronously, so the mask is shown before the new scene is ready.
-            SceneManager.LoadSceneAsync("1");
+            SceneManager.LoadSceneAsync(Constant.SCENE_NAME);
             UI.showMask(true);
         }
 
@@ -73,7 +73,7 @@ namespace Game {
         public static void initPlayer(Vector3 pos) {
             // Only the first call while the marker is set stores the spawn point and camera
             // offset. Later births keep the first offset.
-            if (BornPos.y >= 100000) {
+            if (BornPos.y >= Constant.DEFAULT_Y) {
                 BornPos = pos;
                 _cameraOffset = Camera.position - pos;
             }
@@ -128,7 +128,7 @@ namespace Game {
         /// it.
         /// </summary>
         public static GameObject createEffect(string effName, Transform parent, Vector3 pos, float lifeTime = -1f) {
-            GameObject effPrefab = Resources.Load<GameObject>("Effect/" + effName);
+            GameObject effPrefab = Resources.Load<GameObject>(Constant.EFFECT_PATH + effName);
             GameObject eff = GameObject.Instantiate<GameObject>(effPrefab);
             eff.transform.SetParent(parent);
 
@@ -151,7 +151,7 @@ namespace Game {
         }
 
         public static Material createMaterial(string matName) {
-            Object objPrefab = Resources.Load("Materials/" + matName);
+            Object objPrefab = Resources.Load(Constant.MAT_PATH + matName);
             // A copy is made so changes don't touch the shared material asset.
             return new Material(objPrefab as Material);
         }

@@ -112,8 +112,8 @@ namespace Game {
                 return;
             }
 
-            if(coll.collider.gameObject.tag == "Wall_Danger" || 
-                coll.collider.gameObject.tag == "Scene_bullet") {
+            if(coll.collider.gameObject.tag == Constant.TAG_DANGER || 
+                coll.collider.gameObject.tag == Constant.TAG_BULLET) {
                 // 撞到墙or子弹,死亡
                 onDie();
             } else if(coll.collider.gameObject.layer == Constant.LAYER_E_CELL) {
@@ -122,7 +122,7 @@ namespace Game {
             } else if(coll.collider.gameObject.layer == Constant.LAYER_E_CORE && Global.AllEnemies.ContainsKey(coll.collider.gameObject.GetInstanceID())) {
                 Enemy e = Global.AllEnemies[coll.collider.gameObject.GetInstanceID()];
 
-                Global.createEffect("cure", transform, Vector3.zero, 2f);
+                Global.createEffect(Constant.EFF_P_EAT, transform, Vector3.zero, 2f);
                 e.onDie();
             }
         }
@@ -138,9 +138,9 @@ namespace Game {
                     // wave plays.
                     if (_readyEffect != null) {
                         GameObject.Destroy(_readyEffect);
-                        Global.createEffect("core_wave", transform, Vector3.zero, 2f);
+                        Global.createEffect(Constant.EFF_P_BIG_WAVE, transform, Vector3.zero, 2f);
                     } else {
-                        Global.createEffect("core_waveSmall", transform, Vector3.zero, 2f);
+                        Global.createEffect(Constant.EFF_P_SMALL_WAVE, transform, Vector3.zero, 2f);
                     }
 
                     
@@ -185,7 +185,7 @@ namespace Game {
                     _pressActionTime = addForceTime;
 
                     if(_readyEffect == null) {
-                        _readyEffect = Global.createEffect("fullPower", transform, Vector3.zero); ;
+                        _readyEffect = Global.createEffect(Constant.EFF_P_BIG_READY, transform, Vector3.zero); ;
                     }
                 }
 			}
@@ -233,7 +233,7 @@ namespace Game {
             Global.loseGame();
             // The effect is created unparented at the world position so it outlives the destroyed
             // core.
-            Global.createEffect("core_die", null, transform.position, 2f);
+            Global.createEffect(Constant.EFF_P_DIE, null, transform.position, 2f);
             GameObject.Destroy (gameObject);
             Global.UI.reload();
         }
