@@ -98,7 +98,7 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns></returns>
-        public static bool H<T>(this MonoBehaviour mo) where T : Component { GameObject child = mo.gameObject; return child.H<T>(); }
+        public static bool H<T>(this MonoBehaviour mono) where T : Component { GameObject child = mono.gameObject; return child.H<T>(); }
         /// <summary>
         /// 判断是否存在子对象
         /// </summary>

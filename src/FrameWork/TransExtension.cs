@@ -150,7 +150,7 @@ namespace FrameWork
         /// Euler angles read back from the rotation, so other axes may not match what was last
         /// assigned.
         /// </summary>
-        public static void CLR(this Transform t, int index, float value) { Vector3 pos = t.localEulerAngles; pos[index] = value; t.localEulerAngles = pos; }
+        public static void CLR(this Transform t, int index, float value) { Vector3 angles = t.localEulerAngles; angles[index] = value; t.localEulerAngles = angles; }
         #endregion
 
         #region 世界
@@ -158,7 +158,7 @@ namespace FrameWork
         /// World-space version; index 0, 1 or 2 as in CLP.
         /// </summary>
         public static void CGP(this Transform t, int index, float value) { Vector3 pos = t.position; pos[index] = value; t.position = pos; }
-        public static void CGR(this Transform t, int index, float value) { Vector3 pos = t.eulerAngles; pos[index] = value; t.eulerAngles = pos; }
+        public static void CGR(this Transform t, int index, float value) { Vector3 angles = t.eulerAngles; angles[index] = value; t.eulerAngles = angles; }
         #endregion
 
         /// <summary>
@@ -214,24 +214,24 @@ namespace FrameWork
         /// 递归查找子节点
         /// </summary>
         /// <param name="t">父节点根对象</param>
-        /// <param name="chindName">子节点对象名</param>
-        public static Transform FCBN(this Transform t, string chindName)
+        /// <param name="childName">子节点对象名</param>
+        public static Transform FCBN(this Transform t, string childName)
         {
             // Depth-first search: returns the first match in child order, looking at each child
             // before its subtree.
-            Transform finded = null;
+            Transform found = null;
             foreach (Transform f in t)
             {
-                if (f.name.Equals(chindName))
+                if (f.name.Equals(childName))
                 {
                     return f;//查找本节点
                 }
 
-                finded = FCBN(f, chindName);
+                found = FCBN(f, childName);
 
-                if (finded != null)
+                if (found != null)
                 {
-                    return finded;//如果结果不为空，说明已经查找到，直接返回
+                    return found;//如果结果不为空，说明已经查找到，直接返回
                 }
             }
             return null;

@@ -58,7 +58,7 @@ namespace Game
 			// animator is disabled.
 			transform.parent.gameObject.SetActive(false);
 		}
-		private int _intAnimParam;
+		private int _animLoopCount;
 		Transform[] enemyPos;
 		float _checkTime;
 		List<GameObject> _smallEnemies;
@@ -115,11 +115,11 @@ namespace Game
 			if (_easyCells.Count > 0)
 			{
 				AnimatorStateInfo state = _anim.GetCurrentAnimatorStateInfo(0);
-				int nextStateInt = _intAnimParam;
+				int lastLoopCount = _animLoopCount;
 				// The integer part of normalizedTime counts completed loops; when it grows,
 				// another outer attack is chosen at random.
-				_intAnimParam = (int)state.normalizedTime;
-				if (_intAnimParam > nextStateInt)
+				_animLoopCount = (int)state.normalizedTime;
+				if (_animLoopCount > lastLoopCount)
 				{
 					float rand = Random.Range(0f, 100f);
 					if (rand > 50f)

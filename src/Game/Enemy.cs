@@ -27,7 +27,7 @@ namespace Game {
         /// <summary>
         /// 出生点
         /// </summary>
-        Vector3 bornPostion;
+        Vector3 bornPosition;
 
         List<Cell> _childCells;
 
@@ -37,7 +37,7 @@ namespace Game {
 
             // Recorded before anything moves the core; this is the target for the pull back into
             // the area.
-            bornPostion = transform.position;
+            bornPosition = transform.position;
 
 
             if(enemyArea != null) {
@@ -74,7 +74,7 @@ namespace Game {
                 if(IsInvoking("randomPoint")) {
                     CancelInvoke("randomPoint");
                 }
-                Vector2 targetDir = bornPostion - transform.position;
+                Vector2 targetDir = bornPosition - transform.position;
                 constantForce.force = targetDir;
             } else {
                 // On re-entry, wandering restarts at once (delay 0, then every 2 s).

@@ -24,13 +24,13 @@ namespace Game {
             }
         }
 
-        public void shotByID(int parm) {
+        public void shotByID(int id) {
             // An out-of-range index does nothing. Effect and lifetime are paired by index, so both
             // lists need an entry.
-            if (parm >= 0 && effectList.Count > parm && leftTimeList.Count > parm) {
-                GameObject game = GameObject.Instantiate(effectList[parm]);
+            if (id >= 0 && effectList.Count > id && leftTimeList.Count > id) {
+                GameObject game = GameObject.Instantiate(effectList[id]);
                 game.transform.position = transform.position;
-                GameObject.Destroy(game, leftTimeList[parm]);
+                GameObject.Destroy(game, leftTimeList[id]);
             }
         }
     }

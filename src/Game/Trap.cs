@@ -33,9 +33,9 @@ namespace Game
 
         int curFrequencyNum;
 
-        int lastFrequecyNum;
+        int lastFrequencyNum;
 
-        float curTimeIntereval;
+        float curTimeInterval;
 
         bool switchState;
 
@@ -44,7 +44,7 @@ namespace Game
         Animator animator;
 
         void Start() {
-            this.curTimeIntereval = this.timeInterval;
+            this.curTimeInterval = this.timeInterval;
 
             // The starting colour is stored so it can be restored on close.
             this.color = transform.GetComponent<MeshRenderer>().material.color;
@@ -55,13 +55,13 @@ namespace Game
         void Update() {
 
             // Counts down only while open. A timeInterval of 0 keeps the gates open.
-            if(this.curTimeIntereval > 0 && this.switchState && this.timeInterval > 0) {
-                this.curTimeIntereval -= Time.deltaTime;
+            if(this.curTimeInterval > 0 && this.switchState && this.timeInterval > 0) {
+                this.curTimeInterval -= Time.deltaTime;
 
-                if(this.curTimeIntereval <= 0) {
+                if(this.curTimeInterval <= 0) {
                     this.switchState = false;
                     this.curFrequencyNum = 0;
-                    this.curTimeIntereval = this.timeInterval;
+                    this.curTimeInterval = this.timeInterval;
 
                     foreach (Animator animator in this.trapSwitch) {
                         this.animator.enabled = true;
@@ -114,7 +114,7 @@ namespace Game
         /// </summary>
         void playEvent() {
             isPlaying = true;
-            lastFrequecyNum = curFrequencyNum;
+            lastFrequencyNum = curFrequencyNum;
             StartCoroutine(IenumPlay());
         }
 
@@ -184,7 +184,7 @@ namespace Game
 
             isPlaying = false;
             // An unchanged count means no press landed in the window, so the streak resets.
-            if (lastFrequecyNum >= curFrequencyNum) {
+            if (lastFrequencyNum >= curFrequencyNum) {
                 curFrequencyNum = 0;
             }
         }
