@@ -10,7 +10,7 @@ public class MenuSceneLoader : MonoBehaviour {
     void Awake() {
         // The menu is instantiated at most once per loader.
         if (m_Go == null) {
-            m_Go = (GameObject)Instantiate(menuUI);
+            m_Go = Instantiate(menuUI);
         }
     }
 }

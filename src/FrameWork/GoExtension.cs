@@ -87,13 +87,13 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns></returns>
-        public static bool H<T>(this GameObject go) where T : Component { T com = go.GetComponent<T>(); return com != null; }
+        public static bool H<T>(this GameObject go) where T : Component { return go.GetComponent<T>() != null; }
         /// <summary>
         /// 获取子对象是否存在
         /// </summary>
         /// <param name="childName">子对象名字</param>
         /// <returns></returns>
-        public static bool H(this GameObject go, string childName) { Transform child = go.transform.Find(childName); return (child != null); }
+        public static bool H(this GameObject go, string childName) { return go.transform.Find(childName) != null; }
         #endregion GameObject
     }
 }

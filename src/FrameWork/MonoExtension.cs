@@ -98,13 +98,13 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns></returns>
-        public static bool H<T>(this MonoBehaviour mono) where T : Component { GameObject child = mono.gameObject; return child.H<T>(); }
+        public static bool H<T>(this MonoBehaviour mono) where T : Component { return mono.gameObject.H<T>(); }
         /// <summary>
         /// 判断是否存在子对象
         /// </summary>
         /// <param name="childName">子对象名字</param>
         /// <returns></returns>
-        public static bool H(this MonoBehaviour mono, string childName) { Transform child = mono.transform.Find(childName); return (child != null); }
+        public static bool H(this MonoBehaviour mono, string childName) { return mono.transform.Find(childName) != null; }
         #endregion GameObject
     }
 }

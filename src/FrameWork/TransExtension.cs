@@ -130,13 +130,13 @@ namespace FrameWork
         /// </summary>
         /// <typeparam name="T">组件类型</typeparam>
         /// <returns></returns>
-        public static bool H<T>(this Transform t) where T : Component { T com = t.Get<T>(); return com != null; }
+        public static bool H<T>(this Transform t) where T : Component { return t.Get<T>() != null; }
         /// <summary>
         /// 判断子对象是否存在
         /// </summary>
         /// <param name="childName">子对象名字</param>
         /// <returns></returns>
-        public static bool H(this Transform t, string childName) { Transform child = t.Find(childName); return (child != null); }
+        public static bool H(this Transform t, string childName) { return t.Find(childName) != null; }
         #endregion 查
 
         #region 改

@@ -153,8 +153,7 @@ namespace Game
 				Material[] materials = new Material[matCount];
 				for (int i = 0; i < matCount; i++)
 				{
-					Material mat = Global.createMaterial(matName);
-					materials[i] = mat;
+					materials[i] = Global.createMaterial(matName);
 				}
 				mr.materials = materials;
 			}

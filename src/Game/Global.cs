@@ -146,14 +146,12 @@ namespace Game {
 
         public static GameObject createEnemy() {
             GameObject prefab = Resources.Load<GameObject>("Prefab/Enemy");
-            GameObject go = GameObject.Instantiate<GameObject>(prefab);
-            return go;
+            return GameObject.Instantiate<GameObject>(prefab);
         }
 
         public static Material createMaterial(string matName) {
-            Object objPrefab = Resources.Load(Constant.MAT_PATH + matName);
             // A copy is made so changes don't touch the shared material asset.
-            return new Material(objPrefab as Material);
+            return new Material(Resources.Load<Material>(Constant.MAT_PATH + matName));
         }
         #endregion
     }

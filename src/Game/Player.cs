@@ -185,7 +185,7 @@ namespace Game {
                     _pressActionTime = addForceTime;
 
                     if(_readyEffect == null) {
-                        _readyEffect = Global.createEffect(Constant.EFF_P_BIG_READY, transform, Vector3.zero); ;
+                        _readyEffect = Global.createEffect(Constant.EFF_P_BIG_READY, transform, Vector3.zero);
                     }
                 }
 			}

@@ -153,7 +153,7 @@ namespace Game
                 if (curFrequencyNum >= frequencyNum) {
 
                     // Once open, further checks are skipped until the countdown closes the gates.
-                    if (trapSwitch.Count <= 0 || switchState==true) {
+                    if (trapSwitch.Count <= 0 || switchState) {
                         continue;
                     }
                     switchState = true;
